@@ -1,0 +1,7 @@
+namespace GarmeLia.Settings
+{
+    internal static class RouteLocalizationSettings
+    {
+        public static bool Debug = false;
+    }
+}
