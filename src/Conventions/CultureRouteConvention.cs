@@ -80,7 +80,7 @@ namespace GarmeLia.Conventions
                                 homeActionModel.AddSelectors("/", originalSelectors);
                                 controller.Actions.Add(homeActionModel);
                             }
-                            string newRouteTemplate = LocalizerHelper.ApplyRouteCulturePrefix(routeTemplate, culture);
+                            string newRouteTemplate = RouteLocalizationSettings.AddCultureAsRoutePrefix ? LocalizerHelper.ApplyRouteCulturePrefix(routeTemplate, culture) : "/" + routeTemplate;
                             actionModelClone.AddSelectors(newRouteTemplate, originalSelectors);
                             LocalizerHelper.MarkModelLocalizedFor(actionModelClone, slug.Culture);
                             controller.Actions.Add(actionModelClone);

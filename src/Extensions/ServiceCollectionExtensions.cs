@@ -11,6 +11,7 @@ namespace GarmeLia.Extensions
         public static IServiceCollection AddRouteLocalization(this IServiceCollection serviceCollection, List<ActionRoute> actionRoutes, bool addCultureAsRoutePrefix, bool debug)
         {
             RouteLocalizationSettings.Debug = debug;
+            RouteLocalizationSettings.AddCultureAsRoutePrefix = addCultureAsRoutePrefix;
             serviceCollection.ConfigureOptions(new ConfigureCultureRouting(actionRoutes));
             return serviceCollection;
         }
