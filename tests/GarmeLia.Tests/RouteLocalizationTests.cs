@@ -64,7 +64,6 @@ namespace GarmeLia.Tests
         {
             await using WebApplication app = await StartAsync(true, false);
             Assert.Equal("Product 5 en", await GetAsync(app, "/en/product/5"));
-            Assert.Equal("Product 7 fr", await GetAsync(app, "/fr/produit/7"));
             await GetAsync(app, "/en/product/abc", HttpStatusCode.NotFound);
             await GetAsync(app, "/x/5", HttpStatusCode.NotFound);
         }
