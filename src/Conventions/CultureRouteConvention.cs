@@ -62,7 +62,7 @@ namespace GarmeLia.Conventions
                     }
                     if (r2 == null)
                     {
-                        string origPath = "/" + controllerName.ToLower() + "/" + actionName.ToLower();
+                        string origPath = "/" + controllerName.ToLower() + "/" + actionName.ToLower() + missingSegments;
                         ActionModel actionModel = new ActionModel(am);
                         actionModel.AddSelectors(origPath, originalSelectors);
                         controller.Actions.Add(actionModel);

@@ -69,12 +69,12 @@ namespace GarmeLia.Tests
         }
 
         [Fact]
-        public async Task UnlistedActionAnswersAtControllerActionAndKeepsItsHttpMethod()
+        public async Task UnlistedActionAnswersAtControllerActionWithItsParametersAndHttpMethod()
         {
             await using WebApplication app = await StartAsync(true, false);
-            HttpResponseMessage post = await app.GetTestClient().PostAsync("/shop/submit", null);
-            Assert.Equal("Submit", await post.Content.ReadAsStringAsync());
-            await GetAsync(app, "/shop/submit", HttpStatusCode.MethodNotAllowed);
+            HttpResponseMessage post = await app.GetTestClient().PostAsync("/shop/submit/3", null);
+            Assert.Equal("Submit 3", await post.Content.ReadAsStringAsync());
+            await GetAsync(app, "/shop/submit/3", HttpStatusCode.MethodNotAllowed);
         }
 
         [Fact]
@@ -128,10 +128,10 @@ namespace GarmeLia.Tests.Localized
             return "Product " + id + " " + this.RouteData.Values["culture"];
         }
 
-        [HttpPost]
-        public string Submit()
+        [HttpPost("submit/{id:int}")]
+        public string Submit(int id)
         {
-            return "Submit";
+            return "Submit " + id;
         }
     }
 }
