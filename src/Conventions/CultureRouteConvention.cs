@@ -43,7 +43,7 @@ namespace GarmeLia.Conventions
                 foreach (ActionModel am in actionModels)
                 {
                     string actionName = am.ActionName;
-                    ActionRoute r2 = routesForController.FirstOrDefault((ActionRoute r) => r.Action.Equals(actionName, StringComparison.OrdinalIgnoreCase));
+                    ActionRoute actionRoute = routesForController.FirstOrDefault((ActionRoute r) => r.Action.Equals(actionName, StringComparison.OrdinalIgnoreCase));
                     string missingSegments = string.Empty;
                     List<SelectorModel> originalSelectors = am.Selectors.ToList();
                     string origRouteTemplate = originalSelectors.FirstOrDefault()?.AttributeRouteModel?.Template;
@@ -60,7 +60,7 @@ namespace GarmeLia.Conventions
                     {
                         Console.WriteLine(controller.ControllerName + ":" + actionName + " => Removed selector for action");
                     }
-                    if (r2 == null)
+                    if (actionRoute == null)
                     {
                         string origPath = "/" + controllerName.ToLower() + "/" + actionName.ToLower() + missingSegments;
                         ActionModel actionModel = new ActionModel(am);
@@ -69,12 +69,12 @@ namespace GarmeLia.Conventions
                     }
                     else
                     {
-                        foreach (SlugRoute slug in r2.Slugs.OrderBy((SlugRoute s) => !s.PrimaryCulture))
+                        foreach (SlugRoute slug in actionRoute.Slugs.OrderBy((SlugRoute s) => !s.PrimaryCulture))
                         {
                             ActionModel actionModelClone = new ActionModel(am);
                             string culture = slug.Culture;
                             string routeTemplate = slug.Slug + missingSegments;
-                            if (slug.PrimaryCulture && r2.IsHome)
+                            if (slug.PrimaryCulture && actionRoute.IsHome)
                             {
                                 ActionModel homeActionModel = new ActionModel(am);
                                 homeActionModel.AddSelectors("/", originalSelectors);
