@@ -20,7 +20,7 @@ namespace GarmeLia.Conventions
         }
 
         [GeneratedRegex("(?<=\\{)[^}]*(?=\\})")]
-        private static partial Regex HasRouteParameters();
+        private static partial Regex RouteParameterRegex();
 
         public void Apply(ApplicationModel application)
         {
@@ -49,7 +49,7 @@ namespace GarmeLia.Conventions
                     string origRouteTemplate = originalSelectors.FirstOrDefault()?.AttributeRouteModel?.Template;
                     if (!string.IsNullOrWhiteSpace(origRouteTemplate))
                     {
-                        MatchCollection matches = HasRouteParameters().Matches(origRouteTemplate);
+                        MatchCollection matches = RouteParameterRegex().Matches(origRouteTemplate);
                         for (int j = 0; j < matches.Count; j++)
                         {
                             missingSegments = missingSegments + "/{" + matches[j].Value + "}";
