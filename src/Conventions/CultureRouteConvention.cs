@@ -72,7 +72,6 @@ namespace GarmeLia.Conventions
                         foreach (SlugRoute slug in actionRoute.Slugs.OrderBy((SlugRoute s) => !s.PrimaryCulture))
                         {
                             ActionModel actionModelClone = new ActionModel(am);
-                            string culture = slug.Culture;
                             string routeTemplate = slug.Slug + missingSegments;
                             if (slug.PrimaryCulture && actionRoute.IsHome)
                             {
@@ -80,7 +79,7 @@ namespace GarmeLia.Conventions
                                 homeActionModel.AddSelectors("/", originalSelectors);
                                 controller.Actions.Add(homeActionModel);
                             }
-                            string newRouteTemplate = RouteLocalizationSettings.AddCultureAsRoutePrefix ? LocalizerHelper.ApplyRouteCulturePrefix(routeTemplate, culture) : "/" + routeTemplate;
+                            string newRouteTemplate = RouteLocalizationSettings.AddCultureAsRoutePrefix ? LocalizerHelper.ApplyRouteCulturePrefix(routeTemplate, slug.Culture) : "/" + routeTemplate;
                             actionModelClone.AddSelectors(newRouteTemplate, originalSelectors);
                             LocalizerHelper.MarkModelLocalizedFor(actionModelClone, slug.Culture);
                             controller.Actions.Add(actionModelClone);

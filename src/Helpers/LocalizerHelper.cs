@@ -14,7 +14,7 @@ namespace GarmeLia.Helpers
 
         public static string ApplyRouteCulturePrefix(string template, string culture)
         {
-            return ($"/{culture}/{template}").TrimEnd('/');
+            return $"/{culture}/{template}".TrimEnd('/');
         }
     }
 }
